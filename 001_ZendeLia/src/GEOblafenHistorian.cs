@@ -265,8 +265,8 @@ namespace ZendeLia
                 {
                     // The Raw summary type uses raw-by-count sampling, and every other summary
                     // type uses calculated sampling. NumberOfSamples comes from ResolveNumResults.
-                    Criteria = { BackwardTimeOrder = false, NumberOfSamples = (uint)ResolveNumResults(StartDate, EndDate, Resolution), SamplingMode = (SummaryType == SummaryType.Raw) ? DataCriteria.SamplingModeType.RawByCount : DataCriteria.SamplingModeType.Calculated, Start = StartDate.ToUniversalTime(), End = EndDate.ToUniversalTime() },
-                    Fields = DataFields.Value | DataFields.Time | DataFields.Quality | DataFields.Description,
+                    Criteria = { BackwardTimeOrder = false, NumberOfSamples = (uint)ResolveNumResults(StartDate, EndDate, Resolution), SamplingMode = (SummaryType == SummaryType.Raw) ? DataCriteria.SamplingModeType.RawByNumber : DataCriteria.SamplingModeType.Calculated, Start = StartDate.ToUniversalTime(), End = EndDate.ToUniversalTime() },
+                    Fields = DataFields.Value | DataFields.Time | DataFields.Quality | DataFields.Comment,
                     PageSize = 100
                 };
 
@@ -624,7 +624,7 @@ namespace ZendeLia
                 case SummaryType.Avg:
                     return DataCriteria.CalculationModeType.Average;
                 default:
-                    return DataCriteria.CalculationModeType.Raw;
+                    return DataCriteria.CalculationModeType.Undefined;
             }
         }
 

@@ -8,6 +8,8 @@ using System.Xml.Schema;
 
 namespace Oblafen.Historian.ClientAccess.API.Internal
 {
+    using Message = System.ServiceModel.Channels.Message;
+
     /// <summary>
     /// Operation behavior that carries a page token and page size in SOAP headers. It registers
     /// itself as a message inspector on both client and dispatch runtimes and adds the same headers

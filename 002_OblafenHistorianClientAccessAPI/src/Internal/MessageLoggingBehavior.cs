@@ -6,6 +6,8 @@ using System.ServiceModel;
 
 namespace Oblafen.Historian.ClientAccess.API.Internal
 {
+    using Message = System.ServiceModel.Channels.Message;
+
     /// <summary>
     /// This behaviour is attached to a client endpoint. On the client side it adds a MessageLogger
     /// that traces every request and reply; the dispatch side and the other hooks do nothing.
