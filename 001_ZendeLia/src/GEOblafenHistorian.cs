@@ -131,8 +131,7 @@ namespace ZendeLia
             }
             catch (MessageSecurityException ex)
             {
-                var ErrorMessage = $"Login failed for user '{loggedInUsername}':  {ex.InnerException}";
-                HistorianLogger.WriteToLog(HistorianType, ErrorMessage, HistorianLogEntryType.Error);
+                LogError($"Login failed for user '{loggedInUsername}':  {ex.InnerException}");
             }
 
             // Success is judged by the connection state, not by the absence of an exception, so a
@@ -142,11 +141,13 @@ namespace ZendeLia
                 // LoggedInUser changes only after a successful connect; on failure it keeps its
                 // previous value.
                 _loggedInUser = loggedInUsername;
+                _status = "Connected";
+                _serverConn.Closed += serverConn_Closed;
+                _serverConn.Faulted += serverConn_Faulted;
             }
             else
             {
-                var ErrorMessage = $"Failed to open connection to server '{Server}'";
-                HistorianLogger.WriteToLog(HistorianType, ErrorMessage, HistorianLogEntryType.Error);
+                LogError($"Failed to open connection to server '{Server}'");
                 Disconnect();
                 return false;
             }
@@ -163,6 +164,11 @@ namespace ZendeLia
             // With no connection ever opened there is nothing to close, so this counts as a
             // successful disconnect.
             if (_serverConn == null) return true;
+
+            // A deliberate close must not reconnect.
+            _serverConn.Closed -= serverConn_Closed;
+            _serverConn.Faulted -= serverConn_Faulted;
+            _status = "Disconnected";
 
             try
             {
@@ -657,6 +663,7 @@ namespace ZendeLia
         /// </summary>
         private void serverConn_Closed(object sender, EventArgs e)
         {
+            _status = "Closed";
             HistorianLogger.WriteToLog(HistorianType, "Connection to server was closed.", HistorianLogEntryType.Warning);
             HistorianLogger.WriteToLog(HistorianType, "Attempting to reconnect...", HistorianLogEntryType.Warning);
 
@@ -672,12 +679,12 @@ namespace ZendeLia
                 }
                 else
                 {
-                    HistorianLogger.WriteToLog(HistorianType, "Reconnection failed", HistorianLogEntryType.Error);
+                    LogError("Reconnection failed");
                 }
             }
             catch (Exception ex)
             {
-                HistorianLogger.WriteToLog(HistorianType, "Error occurred in reconnection attempt:\n" + ex.ToString(), HistorianLogEntryType.Error);
+                LogError("Error occurred in reconnection attempt:\n" + ex.ToString());
             }
         }
         /// <summary>
@@ -686,6 +693,7 @@ namespace ZendeLia
         /// </summary>
         private void serverConn_Faulted(object sender, EventArgs e)
         {
+            _status = "Faulted";
             HistorianLogger.WriteToLog(HistorianType, "Connection to server faulted.", HistorianLogEntryType.Warning);
             HistorianLogger.WriteToLog(HistorianType, "Attempting to reconnect...", HistorianLogEntryType.Warning);
 
@@ -699,13 +707,22 @@ namespace ZendeLia
                 }
                 else
                 {
-                    HistorianLogger.WriteToLog(HistorianType, "Reconnection failed", HistorianLogEntryType.Error);
+                    LogError("Reconnection failed");
                 }
             }
             catch (Exception ex)
             {
-                HistorianLogger.WriteToLog(HistorianType, "Error occurred in reconnection attempt:\n" + ex.ToString(), HistorianLogEntryType.Error);
+                LogError("Error occurred in reconnection attempt:\n" + ex.ToString());
             }
+        }
+
+        /// <summary>
+        /// Logs an error and keeps it as <see cref="LastError"/>.
+        /// </summary>
+        private void LogError(string message)
+        {
+            _lastError = message;
+            HistorianLogger.WriteToLog(HistorianType, message, HistorianLogEntryType.Error);
         }
 
         #endregion Private methods

@@ -55,11 +55,15 @@ namespace Oblafen.Historian.ClientAccess.API
                 binding.SendTimeout = properties.SendTimeout;
                 binding.ReceiveTimeout = properties.ReceiveTimeout;
 
-                binding.ReliableSession.InactivityTimeout = properties.InactivityTimeout;
-                binding.ReliableSession.Enabled = properties.ReliableSessionEnabled;
-                // Ordered delivery follows ReliableSessionEnabled. Turning reliable sessions off
-                // also turns ordering off.
-                binding.ReliableSession.Ordered = properties.ReliableSessionEnabled;
+                // Mono's binding has no reliable session (null); there these settings are skipped.
+                if (binding.ReliableSession != null)
+                {
+                    binding.ReliableSession.InactivityTimeout = properties.InactivityTimeout;
+                    binding.ReliableSession.Enabled = properties.ReliableSessionEnabled;
+                    // Ordered delivery follows ReliableSessionEnabled. Turning reliable sessions off
+                    // also turns ordering off.
+                    binding.ReliableSession.Ordered = properties.ReliableSessionEnabled;
+                }
 
                 binding.ReaderQuotas.MaxDepth = properties.XmlReaderQuotaMaxDepth;
                 binding.ReaderQuotas.MaxStringContentLength = properties.XmlReaderQuotaMaxStringContentLength;
@@ -295,7 +299,12 @@ namespace Oblafen.Historian.ClientAccess.API
             // Only invoke the server if we're connected, this can come into play
             //  if the server disconnects us
             if (((ICommunicationObject)Proxy).State == CommunicationState.Opened)
+            {
                 Proxy.Disconnect();
+                // The terminating operation closes the channel on .NET; Mono leaves it open, and
+                // the server has already ended the session, so it is closed here without a handshake.
+                ((ICommunicationObject)Proxy).Abort();
+            }
 
             if (Tracer.TraceVerbose)
                 Tracer.WriteLine("Disconnect() successful");
