@@ -8,7 +8,15 @@ namespace HistorianServer
     {
         public void TagAdd(Tag tag)
         {
-            throw NotYet();
+            lock (Lock)
+            {
+                if (string.IsNullOrEmpty(tag.Name) || tags.ContainsKey(tag.Name) || aliases.ContainsKey(tag.Name))
+                    throw HistorianFault.Create(Status.InvalidTagname, "Tag name missing or already in use: " + tag.Name);
+                tag[Tag.Property.LastModified] = DateTime.UtcNow;
+                tag[Tag.Property.LastModifiedUser] = User;
+                tags[tag.Name] = tag;
+            }
+            Notify("tag", tag.Name, c => c.OnTagChanged(ChangeType.Added, new List<Tag> { tag }));
         }
 
         public void TagMultiAdd(List<Tag> tags, out ItemErrors errors)

@@ -20,7 +20,7 @@ namespace HistorianServer
         {
             public DateTime Time;
             public object Value;
-            public DataQuality Quality;
+            public IDataQuality Quality;
             public List<Comment> Comments = new List<Comment>();
         }
 
