@@ -48,6 +48,7 @@ namespace HistorianServer
             var host = new ServiceHost(typeof(HistorianService));
             var endpoint = host.AddServiceEndpoint(typeof(IHistorian), new UnsecuredBinding(), HistorianAddress.UnsecuredNetTcp("localhost"));
             endpoint.Behaviors.Add(new VersionHeaderBehavior(null));
+            endpoint.Behaviors.Add(new MonoFaultAction());
             host.Open();
             return host;
         }
