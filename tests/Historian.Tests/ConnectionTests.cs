@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Security;
 using HistorianServer;
@@ -49,6 +51,30 @@ namespace Historian.Tests
             connection.Disconnect();
             Assert.False(connection.IsConnected());
             Assert.True(closed);
+        }
+
+        [Fact]
+        public void TracingLogsCallsAndMessagesToAFile()
+        {
+            // The static constructor reads the level from the settings (none: Off) before it is set here.
+            new ServerConnection(new ConnectionProperties());
+            var before = Directory.GetFiles(".", "*.log");
+            Tracer.Level = TraceLevel.Verbose;
+            try
+            {
+                server.Connect().Disconnect();
+            }
+            finally
+            {
+                Tracer.Level = TraceLevel.Off;
+            }
+
+            var log = Directory.GetFiles(".", "*.log").Except(before).Single();
+            var text = File.ReadAllText(log);
+            File.Delete(log);
+            Assert.Contains("Attempting Connect(localhost)", text);
+            Assert.Contains("IHistorian/ConnectResponse</a:Action>", text);
+            Assert.Contains("Tracing end", text);
         }
 
         [Fact]
