@@ -6,13 +6,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.ServiceModel;
-using System.ServiceModel.Channels;
-using System.ServiceModel.Description;
-using System.ServiceModel.Dispatcher;
 using System.Text.RegularExpressions;
 using Oblafen.Historian.ClientAccess.API;
 using Oblafen.Historian.ClientAccess.API.Internal;
-using Message = Oblafen.Historian.ClientAccess.API.Message;
 
 namespace HistorianServer
 {
@@ -55,39 +51,6 @@ namespace HistorianServer
             endpoint.Behaviors.Add(new MonoFaultAction());
             host.Open();
             return host;
-        }
-
-        /// <summary>
-        /// Mono's duplex client takes a message for a reply only when its action is a reply action of
-        /// the contract, while Mono's dispatcher sends a fault under the fault's action, so without
-        /// this a fault never reaches the caller and the call times out. A fault gets the action of
-        /// the reply it stands for.
-        /// </summary>
-        class FaultReplyAction : IEndpointBehavior, IDispatchMessageInspector
-        {
-            DispatchRuntime runtime;
-
-            public void AddBindingParameters(ServiceEndpoint endpoint, BindingParameterCollection parameters) { }
-            public void ApplyClientBehavior(ServiceEndpoint endpoint, ClientRuntime client) { }
-            public void Validate(ServiceEndpoint endpoint) { }
-
-            public void ApplyDispatchBehavior(ServiceEndpoint endpoint, EndpointDispatcher dispatcher)
-            {
-                runtime = dispatcher.DispatchRuntime;
-                runtime.MessageInspectors.Add(this);
-            }
-
-            public object AfterReceiveRequest(ref System.ServiceModel.Channels.Message request, IClientChannel channel, InstanceContext context)
-            {
-                var action = request.Headers.Action;
-                return runtime.Operations.FirstOrDefault(o => o.Action == action)?.ReplyAction;
-            }
-
-            public void BeforeSendReply(ref System.ServiceModel.Channels.Message reply, object replyAction)
-            {
-                if (reply != null && reply.IsFault && replyAction != null)
-                    reply.Headers.Action = (string)replyAction;
-            }
         }
 
         /// <summary>The user a change is recorded under; the stand-in has no security.</summary>
