@@ -53,47 +53,6 @@ namespace HistorianServer
             return host;
         }
 
-        /// <summary>
-        /// Sends faults the way Mono's duplex client can take them: Mono's own fault reply has no
-        /// RelatesTo and a fault action, so the client never matches it to the call (which then
-        /// times out), and its reader cannot resolve an unprefixed fault code. Here the fault goes
-        /// out under the operation's reply action with the SOAP 1.2 code namespace; any other
-        /// exception goes out as a Failed HistorianFault.
-        /// </summary>
-        class MonoFaults : System.ServiceModel.Description.IServiceBehavior, System.ServiceModel.Dispatcher.IErrorHandler
-        {
-            public void AddBindingParameters(System.ServiceModel.Description.ServiceDescription description, ServiceHostBase host, System.Collections.ObjectModel.Collection<System.ServiceModel.Description.ServiceEndpoint> endpoints, System.ServiceModel.Channels.BindingParameterCollection parameters)
-            {
-            }
-
-            public void ApplyDispatchBehavior(System.ServiceModel.Description.ServiceDescription description, ServiceHostBase host)
-            {
-                foreach (System.ServiceModel.Dispatcher.ChannelDispatcher dispatcher in host.ChannelDispatchers)
-                    dispatcher.ErrorHandlers.Add(this);
-            }
-
-            public void Validate(System.ServiceModel.Description.ServiceDescription description, ServiceHostBase host)
-            {
-            }
-
-            public bool HandleError(Exception error)
-            {
-                return false;
-            }
-
-            public void ProvideFault(Exception error, System.ServiceModel.Channels.MessageVersion version, ref System.ServiceModel.Channels.Message fault)
-            {
-                var context = OperationContext.Current;
-                var operation = context?.EndpointDispatcher.DispatchRuntime.Operations.FirstOrDefault(o => o.Action == context.IncomingMessageHeaders.Action);
-                if (operation == null || operation.IsOneWay)
-                    return;
-                var e = error as FaultException<HistorianFault> ?? HistorianFault.Create(Status.Failed, error.Message, false);
-                var code = new FaultCode(e.Code.Name, "http://www.w3.org/2003/05/soap-envelope");
-                fault = System.ServiceModel.Channels.Message.CreateMessage(version, System.ServiceModel.Channels.MessageFault.CreateFault(code, e.Reason, e.Detail), operation.ReplyAction);
-                fault.Headers.RelatesTo = context.IncomingMessageHeaders.MessageId;
-            }
-        }
-
         /// <summary>The user a change is recorded under; the stand-in has no security.</summary>
         static string User => Environment.UserName;
 
