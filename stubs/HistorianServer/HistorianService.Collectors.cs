@@ -16,14 +16,6 @@ namespace HistorianServer
         // Source addresses are browsed as a hierarchy of parts separated by this character.
         const char AddressSeparator = '.';
 
-        static Tag CopyTag(Tag tag)
-        {
-            var copy = new Tag();
-            foreach (var entry in tag)
-                copy[entry.Key] = entry.Value;
-            return copy;
-        }
-
         /// <summary>The stored collector; call with Lock held.</summary>
         static Collector FindCollector(string collectorname)
         {
@@ -280,7 +272,7 @@ namespace HistorianServer
                         var below = Below(SourceAddress(t), position);
                         return below != null && (recursive || below.IndexOf(AddressSeparator) < 0)
                             && Like(t.Description, descriptionmask) && Like(SourceAddress(t), addressmask);
-                    }).OrderBy(t => SourceAddress(t), StringComparer.OrdinalIgnoreCase).Select(CopyTag).ToList();
+                    }).OrderBy(t => SourceAddress(t), StringComparer.OrdinalIgnoreCase).Select(Copy).ToList();
             }
             callback.OnCollectorBrowseResponse(true, found == null ? Status.CollectorNotFound : Status.Success, found ?? new List<Tag>());
         }
@@ -338,7 +330,7 @@ namespace HistorianServer
                 else
                 {
                     // The publishing collector reads the source tag as its source address.
-                    var added = tag == null ? new Tag() : CopyTag(tag);
+                    var added = tag == null ? new Tag() : Copy(tag);
                     added.Name = destinationTagname;
                     added.CollectorName = collectors[collectorname].Name;
                     added[Tag.Property.SourceAddress] = tags[sourceTagname].Name;
@@ -373,7 +365,7 @@ namespace HistorianServer
                 else
                 {
                     found = published.Values.Where(t => Like(t.Name, destinationTagnameOrMask))
-                        .OrderBy(t => t.Name, StringComparer.OrdinalIgnoreCase).Select(CopyTag).ToList();
+                        .OrderBy(t => t.Name, StringComparer.OrdinalIgnoreCase).Select(Copy).ToList();
                     status = found.Count > 0 ? Status.Success : Status.InvalidTagname;
                 }
             }
