@@ -343,7 +343,31 @@ namespace ZendeLia
         /// <param name="DatedValues"></param>
         public void WriteValues(string TagName, Dictionary<DateTime, object> DatedValues)
         {
+            var first = DatedValues?.Values.FirstOrDefault(v => v != null);
+            if (_serverConn == null || !IsConnected() || first == null)
+            {
+                return;
+            }
 
+            // One series of the values' own type (that of the first value), in time order, with
+            // times in UTC and good quality.
+            var type = first.GetType();
+            var Samples = (IDataSamples)Activator.CreateInstance(typeof(DataSamples<>).MakeGenericType(type));
+            int index = 0;
+
+            foreach (var dated in DatedValues.Where(x => x.Value != null).OrderBy(x => x.Key))
+            {
+                Samples.AddTime(dated.Key.ToUniversalTime());
+                Samples.AddValue(type.IsInstanceOfType(dated.Value) ? dated.Value : Convert.ChangeType(dated.Value, type));
+                Samples.AddQuality(index++, DataQuality.Good);
+            }
+
+            _serverConn.IData.Add(new DataSet(TagName, Samples), false, out var ItemErrors);
+
+            foreach (var error in ItemErrors)
+            {
+                LogError($"Failed to write values to tag '{error.Key}': {error.Value}");
+            }
         }
 
         /// <summary>
