@@ -216,7 +216,7 @@ namespace ZendeLia
             if (_serverConn != null && IsConnected())
             {
                 // Asks for the current value of a single tag, read page by page.
-                DataQueryParams Query = new CurrentValueQuery(new string[] { TagName }) { PageSize = 500 };
+                DataQueryParams Query = new CurrentValueQuery(new string[] { TagName }) { PageSize = 500, Fields = DataFields.Time | DataFields.Value | DataFields.Quality };
                 var Samples = new DataSet();
                 bool res;
 
