@@ -639,7 +639,7 @@ namespace ZendeLia
         }
 
         /// <summary>
-        /// Any summary type not listed here, including Raw, maps to the raw calculation mode.
+        /// Any summary type not listed here, including Raw, maps to no calculation mode (Undefined).
         /// </summary>
         private DataCriteria.CalculationModeType ResolveSummaryType(SummaryType Summary)
         {
