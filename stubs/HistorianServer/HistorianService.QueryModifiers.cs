@@ -1,3 +1,4 @@
+// Part of the stand-in for the historian server (see HistorianService.cs): the QueryModifiers operations.
 using System;
 using System.Collections.Generic;
 using System.Linq;
