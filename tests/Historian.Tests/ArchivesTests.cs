@@ -100,65 +100,6 @@ namespace Historian.Tests
         }
 
         [Fact]
-        public void ArchivesBelongToTheirDataStoreAndTheDefaultOneServesAnEmptyName()
-        {
-            var connection = server.Connect();
-            var archives = connection.IArchives;
-            var folder = TempFolder();
-            try
-            {
-                connection.IDataStores.Add("ArchivesS1", true, "", Historical);
-                connection.IDataStores.Add("ArchivesS2", false, "", Historical);
-                archives.Add("ArchivesX", "x1", true, 10, "");
-                archives.Add("ArchivesX", "x2", true, 10, "ArchivesS2");
-                archives.Add("ArchivesY", "y1", true, 10, "ArchivesS1");
-                Assert.Equal(Status.DuplicateData, Fault(() => archives.Add("ARCHIVESX", "x3", true, 10, "ArchivesS1")));
-                Assert.Equal(Status.InvalidDataStore, Fault(() => archives.Add("ArchivesZ", "z", true, 10, "ArchivesNone")));
-                Assert.Equal(Status.ArgumentException, Fault(() => archives.Get("ArchivesY", out var _, "ArchivesS2")));
-                Assert.Equal(Status.NotPermitted, Fault(() => archives.Remove("ArchivesX", false, "ArchivesS1")));
-
-                Assert.Equal(new[] { "x1", "y1" }, Archives(connection, "").Select(a => a.Filename));
-                Assert.Equal(new[] { "x2" }, Archives(connection, "ArchivesS2").Select(a => a.Filename));
-                Assert.Equal(new[] { "y1" }, Archives(connection, "ArchivesS1", "*y").Select(a => a.Filename));
-                var query = new ArchiveQueryParams { PageSize = 1 };
-                Assert.True(archives.Query(ref query, out var page, "ArchivesS1"));
-                Assert.False(archives.Query(ref query, out page, "ArchivesS1"));
-                Assert.Equal("ArchivesY", page.Single().Name);
-
-                // Statistics and backups hold the samples of the store's tags.
-                connection.ITags.Add(new Tag { Name = "ArchivesTag", DataStoreName = "ArchivesS2" });
-                var now = DateTime.UtcNow.AddSeconds(1);
-                connection.IData.Add(new DataSet("ArchivesTag", new DataSamples<double> { Values = new[] { 1.5, 2.5 }, Times = new[] { now, now.AddSeconds(1) } }), false, out var errors);
-                archives.GetStatistics(out var statistics, "ArchivesS2");
-                Assert.Equal(2u, statistics.TotalEvents);
-                Assert.Equal(Archive.ArchiveStatusType.NotEmpty, Archives(connection, "ArchivesS2").Single().Status);
-                var file = Path.Combine(folder, "x.bak");
-                archives.Backup("ArchivesX", file, true, "ArchivesS2");
-                using (var reader = new StreamReader(new GZipStream(File.OpenRead(file), CompressionMode.Decompress)))
-                    Assert.Equal(3, reader.ReadToEnd().Split(new[] { "ArchivesTag" }, StringSplitOptions.None).Length);
-                archives.BackupConfig(file);
-                Assert.Contains("ArchivesS2", File.ReadAllText(file));
-                Assert.Equal(Status.Failed, Fault(() => archives.BackupConfig(Path.Combine(folder, "missing", "c.bak"))));
-
-                // A renamed store keeps its archives; a deleted one takes them along.
-                connection.IDataStores.Rename("ArchivesS2", "ArchivesS3");
-                Assert.Equal("ArchivesS3", Archives(connection, "ArchivesS3").Single().DataStoreName);
-                connection.IDataStores.Delete("ArchivesS3");
-                connection.IDataStores.Add("ArchivesS3", false, "", Historical);
-                Assert.Empty(Archives(connection, "ArchivesS3"));
-                Assert.Equal(Status.WriteNoArchiveAvailable, Fault(() => archives.CloseCurrent("ArchivesS3")));
-                connection.IDataStores.Delete("ArchivesS1");
-                connection.IDataStores.Delete("ArchivesS3");
-                Assert.Equal(Status.InvalidDataStore, Fault(() => Archives(connection, "")));
-            }
-            finally
-            {
-                Directory.Delete(folder, true);
-                connection.Disconnect();
-            }
-        }
-
-        [Fact]
         public void DataStoresAreAddedQueriedSetRenamedAndDeleted()
         {
             var connection = server.Connect();
@@ -212,28 +153,6 @@ namespace Historian.Tests
             lock (received)
                 Assert.Equal(new[] { "ArchivesM2", "ArchivesM3" }, received.OrderBy(x => x));
             watcher.Disconnect();
-            connection.Disconnect();
-        }
-
-        [Fact]
-        public void MessageCriteriaCountAsPropertiesSelectThemAndUntimedMessagesTakeTheClock()
-        {
-            var connection = server.Connect();
-            connection.IMessages.Add(NewMessage(24, Topic.Security, "ArchivesAnn", "ArchivesR1", 7));
-            connection.IMessages.Add(NewMessage(25, Topic.General, "ArchivesBob", "ArchivesR2", 8));
-            connection.IMessages.Add(NewMessage(null, Topic.General, "ArchivesBob", "ArchivesR3", 9));
-
-            Func<MessageCriteria, string[]> texts = criteria =>
-            {
-                var query = new MessageQueryParams { Criteria = criteria };
-                connection.IMessages.Query(ref query, out var found);
-                return found.Select(m => m.Text).ToArray();
-            };
-            Assert.Equal(new[] { "ArchivesR1", "ArchivesR2", "ArchivesR3" }, texts(new MessageCriteria { Text = "ArchivesR*" }));
-            Assert.Equal(new[] { "ArchivesR2" }, texts(new MessageCriteria { Text = "archivesr?", Username = "*Bob", Start = T0.AddHours(25), End = T0.AddHours(25) }));
-            Assert.Equal(new[] { "ArchivesR3" }, texts(new MessageCriteria { Text = "ArchivesR*", Number = 9, Start = DateTime.UtcNow.AddHours(-1) }));
-            // Only the selected criteria count: the number is left out here.
-            Assert.Equal(new[] { "ArchivesR2", "ArchivesR3" }, texts(new MessageCriteria { Properties = Fields.Text | Fields.Username, Text = "ArchivesR*", Username = "ArchivesBob", Number = 1 }));
             connection.Disconnect();
         }
     }

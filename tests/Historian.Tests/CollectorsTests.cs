@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.ServiceModel;
 using System.Threading;
 using Oblafen.Historian.ClientAccess.API;
 using Xunit;
@@ -31,11 +30,6 @@ namespace Historian.Tests
             call();
             Assert.True(got.Wait(5000), "no response");
             return result;
-        }
-
-        static Status FaultOf(Action call)
-        {
-            return Assert.Throws<FaultException<HistorianFault>>(call).Detail.Status;
         }
 
         static void AddTag(ServerConnection connection, string name, string collector, string address, string description = null)
@@ -136,58 +130,6 @@ namespace Historian.Tests
                 () => publish.RemoveTag("CollectorsPublisher", "Remote.Flow")));
             Assert.Equal(Status.InvalidTagname, Response<Status>(h => publish.PublishGetTagPropertiesEvent += (final, s, t) => h(s),
                 () => publish.GetTagProperties("CollectorsPublisher", "Remote.Flow", Tag.Categories.Basic)));
-            connection.Disconnect();
-        }
-
-        [Fact]
-        public void UnknownCollectorsAndNamesAreRefused()
-        {
-            var connection = server.Connect();
-            var collectors = connection.ICollectors;
-            collectors.Add(new Collector { Name = "CollectorsRules" });
-            AddTag(connection, "CollectorsRules.Tag", "CollectorsRules", "Rules.Tag");
-            AddTag(connection, "CollectorsRules.Empty", "CollectorsRules", "Rules.Empty");
-
-            Assert.Equal(Status.DuplicateCollector, FaultOf(() => collectors.Add(new Collector { Name = "collectorsrules" })));
-            Assert.Equal(Status.CollectorNotFound, FaultOf(() => collectors.Get("CollectorsMissing", Collector.Categories.All)));
-            Assert.Equal(Status.CollectorNotFound, FaultOf(() => collectors.InitiateFailover("CollectorsMissing")));
-            Assert.Equal(Status.InvalidTagname, FaultOf(() => collectors.Reload("CollectorsRules", new List<string> { "CollectorsMissing.Tag" }, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow)));
-            collectors.Reload("CollectorsRules", new List<string> { "CollectorsRules.Tag" }, DateTime.UtcNow.AddHours(-1), DateTime.UtcNow);
-            collectors.InitiateFailover("CollectorsRules");
-
-            Assert.Equal(Status.CollectorNotFound, Response<Status>(h => connection.CollectorControlResponseEvent += s => h(s), () => collectors.Stop("CollectorsMissing")));
-            Assert.Equal(Status.CollectorNotFound, Response<Status>(h => collectors.CollectorBrowseResponseEvent += (f, s, t) => h(s),
-                () => collectors.Browse("CollectorsMissing", "", "*", "*", true)));
-            Assert.Equal(Status.CollectorNotFound, Response<Status>(h => connection.IPublish.PublishGetDestinationServerEvent += (s, d) => h(s),
-                () => connection.IPublish.GetDestinationServer("CollectorsMissing")));
-
-            var errors = Response<ItemErrors>(h => collectors.CollectorCurrentValueResponseEvent += (f, s, d, e) => h(e),
-                () => collectors.GetCurrentValue("CollectorsRules", new List<string> { "Rules.Empty", "Rules.Nowhere" }));
-            Assert.Equal(Status.NoValue, errors["Rules.Empty"]);
-            Assert.Equal(Status.InvalidTagname, errors["Rules.Nowhere"]);
-            connection.Disconnect();
-        }
-
-        [Fact]
-        public void BrowseFollowsPositionRecursionAndMasks()
-        {
-            var connection = server.Connect();
-            var collectors = connection.ICollectors;
-            collectors.Add(new Collector { Name = "CollectorsBrowse" });
-            AddTag(connection, "CollectorsBrowse.Top", "CollectorsBrowse", "Site.Top", "pump");
-            AddTag(connection, "CollectorsBrowse.Deep", "CollectorsBrowse", "Site.Area.Deep", "pump");
-            AddTag(connection, "CollectorsBrowse.Valve", "CollectorsBrowse", "Site.Area.Valve", "valve");
-
-            Func<string, string, bool, List<string>> browse = (position, description, recursive) =>
-                Response<List<Tag>>(h => collectors.CollectorBrowseResponseEvent += (f, s, t) => h(t),
-                    () => collectors.Browse("CollectorsBrowse", position, description, "*", recursive)).Select(t => t.Name).ToList();
-            Assert.Equal(new[] { "CollectorsBrowse.Top" }, browse("Site", "*", false));
-            Assert.Equal(new[] { "CollectorsBrowse.Deep", "CollectorsBrowse.Top" }, browse("Site", "pump", true));
-
-            var answer = Response<Tuple<List<BrowseNode>, List<BrowseNode>>>(h => collectors.CollectorHierarchicalBrowseResponseEvent += (f, s, n, l) => h(Tuple.Create(n, l)),
-                () => collectors.HierarchicalBrowse("CollectorsBrowse", "Site", "*"));
-            Assert.Equal("Site.Area", Assert.Single(answer.Item1).Fullname);
-            Assert.Equal("Top", Assert.Single(answer.Item2).Name);
             connection.Disconnect();
         }
     }

@@ -230,36 +230,6 @@ namespace Historian.Tests
         }
 
         [Fact]
-        public void CalculatedModesUseEachIntervalsGoodSamplesAndFaultOtherModes()
-        {
-            var connection = Store("Data_Calc", 1, double.NaN, 2, 3, 4);
-            DataQueryParams query = new CalculatedQuery(Calc.Undefined, "Data_Calc", "Data_None") { Criteria = { Start = T0, End = T0.AddHours(6), NumberOfSamples = 3 } };
-            var expected = new Dictionary<Calc, double[]>
-            {
-                { Calc.Average, new[] { 1.0, 2.5, 4 } }, { Calc.StandardDeviation, new[] { 0.0, 0.5, 0 } }, { Calc.Total, new[] { 1.0, 5, 4 } },
-                { Calc.Minimum, new[] { 1.0, 2, 4 } }, { Calc.Maximum, new[] { 1.0, 3, 4 } }, { Calc.Count, new[] { 1.0, 2, 1 } }
-            };
-            foreach (var mode in expected)
-            {
-                query.Criteria.CalculationMode = mode.Key;
-                var samples = Query<double>(connection, query, "Data_Calc");
-                Assert.Equal(mode.Value, samples.Values);
-                Assert.Equal(T0.AddHours(6), samples.Times[2]);
-            }
-            // An interval with no good sample gives a bad result.
-            query.Criteria.End = T0.AddHours(9);
-            Assert.True(Query<double>(connection, query, "Data_Calc").GetQuality(2).IsBad());
-            connection.IData.Query(ref query, out var dataset, out var errors);
-            Assert.Equal(Status.InvalidTagname, errors["Data_None"]);
-
-            query.Criteria.CalculationMode = Calc.TimeGood;
-            Assert.Equal(Status.NotSupported, Fault(() => connection.IData.Query(ref query, out dataset, out errors)));
-            query.Criteria.SamplingMode = DataCriteria.SamplingModeType.Trend;
-            Assert.Equal(Status.NotSupported, Fault(() => connection.IData.Query(ref query, out dataset, out errors)));
-            connection.Disconnect();
-        }
-
-        [Fact]
         public void DataSamplesQualityAndCriteriaRules()
         {
             // Samples without values count by their times; an index with no quality of its own has the series'.

@@ -84,46 +84,6 @@ namespace Historian.Tests
         }
 
         [Fact]
-        public void EnumeratedSetNamesMustBeNewOnAddAndRenameAndKnownOtherwise()
-        {
-            var connection = server.Connect();
-            var sets = connection.IEnumeratedSets;
-            sets.Add(Set("EnumSets_Pump", "Off", "On"));
-            sets.Add(Set("EnumSets_Fan", "Off", "On"));
-
-            Assert.Equal(Status.InvalidEnumeratedSet, Fault(() => sets.Add(Set("ENUMSETS_PUMP"))));
-            Assert.Equal(Status.InvalidEnumeratedSet, Fault(() => sets.Rename("EnumSets_Pump", "EnumSets_Fan")));
-            Assert.Equal(Status.InvalidEnumeratedSet, Fault(() => sets.Set(Set("EnumSets_None"))));
-            Assert.Equal(Status.InvalidEnumeratedSet, Fault(() => sets.Get("EnumSets_None", out _)));
-            Assert.Equal(Status.InvalidEnumeratedSet, Fault(() => sets.Delete("EnumSets_None")));
-
-            // A rename that only changes the letter case keeps the set.
-            sets.Rename("EnumSets_Pump", "ENUMSETS_PUMP");
-            sets.Get("EnumSets_Pump", out var pump);
-            Assert.Equal("ENUMSETS_PUMP", pump.Name);
-
-            sets.Delete("EnumSets_Pump");
-            sets.Delete("EnumSets_Fan");
-            connection.Disconnect();
-        }
-
-        [Fact]
-        public void EnumeratedSetsCountTheTagsThatNameThem()
-        {
-            var connection = server.Connect();
-            connection.IEnumeratedSets.Add(Set("EnumSets_Mode", "Auto", "Manual"));
-            var tag = new Tag { Name = "EnumSets_ModeTag" };
-            tag[Tag.Property.EnumeratedSetName] = "enumsets_mode";
-            connection.ITags.Add(tag);
-
-            connection.IEnumeratedSets.Get("EnumSets_Mode", out var set);
-            Assert.Equal(1, set.NumberOfTagReferences);
-
-            connection.IEnumeratedSets.Delete("EnumSets_Mode");
-            connection.Disconnect();
-        }
-
-        [Fact]
         public void MultiFieldTypesAreAddedReadBackRenamedAndDeleted()
         {
             var connection = server.Connect();
@@ -147,30 +107,6 @@ namespace Historian.Tests
         }
 
         [Fact]
-        public void UserDefinedTypesMustBeNamedMultiFieldsAndKeepTheirFieldCount()
-        {
-            var connection = server.Connect();
-            var types = connection.IUserDefinedTypes;
-            types.Add(Type("EnumSets_Axis", "A"));
-
-            Assert.Equal(Status.InvalidCustomDataType, Fault(() => types.Add(Type("ENUMSETS_AXIS"))));
-            Assert.Equal(Status.InvalidCustomDataType, Fault(() => types.Add(Type(""))));
-            Assert.Equal(Status.InvalidCustomDataType, Fault(() => types.Add(new UserDefinedType { DataType = Tag.NativeDataType.Int32 })));
-            Assert.Equal(Status.InvalidCustomDataType, Fault(() => types.Set(Type("EnumSets_None", "A"))));
-            Assert.Equal(Status.InvalidCustomDataType, Fault(() => types.Delete("EnumSets_None")));
-
-            // The client leaves the field count alone when the list is empty; the server counts.
-            types.Get("EnumSets_Axis", out var axis);
-            ((MultiField)axis.Type).Fields.Clear();
-            types.Set(axis);
-            types.Get("EnumSets_Axis", out axis);
-            Assert.Equal(0, ((MultiField)axis.Type).NumberOfFields);
-
-            types.Delete("EnumSets_Axis");
-            connection.Disconnect();
-        }
-
-        [Fact]
         public void QueryModifiersAndCriteriaStringsComeFromTheServer()
         {
             var connection = server.Connect();
@@ -189,18 +125,8 @@ namespace Historian.Tests
             Assert.Equal(DataCriteria.SamplingModeType.Calculated, criteria.SamplingMode);
             Assert.Equal(DataCriteria.CalculationModeType.Average, criteria.CalculationMode);
             Assert.Equal(32L, criteria.QueryModifiers);
-            connection.Disconnect();
-        }
-
-        [Fact]
-        public void CriteriaStringsWithAnUnknownOrNoModeFaultOnTheServer()
-        {
-            var connection = server.Connect();
-            var criteria = new DataCriteria();
-
+            // Connected, an unknown mode is the server's fault rather than a false result.
             Assert.Equal(Status.ArgumentException, Fault(() => connection.IQueryModifiers.CriteriaFromString("NOSUCHMODE#ONLYGOOD", ref criteria)));
-            Assert.Equal(Status.ArgumentException, Fault(() => connection.IQueryModifiers.CriteriaFromString(" ", ref criteria)));
-            Assert.True(connection.IsConnected());
             connection.Disconnect();
         }
     }

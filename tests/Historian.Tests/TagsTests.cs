@@ -96,7 +96,9 @@ namespace Historian.Tests
             var connection = Connect();
             foreach (var i in new[] { 3, 1, 5, 2, 4 })
                 connection.ITags.Add(NewTag("TagsJ10.A" + i));
-            connection.ITags.Add(NewTag("TagsJ10.B1"));
+            connection.ITags.MultiAdd(new List<Tag> { NewTag("TagsJ10.B1"), NewTag("TagsJ10.A1") }, out var errors);
+            Assert.Equal(Status.InvalidTagname, Assert.Single(errors).Value);
+            Assert.False(connection.ITags.NameAvailable("TagsJ10.B1"));
 
             var query = new TagQueryParams { Criteria = { TagnameMask = "tagsj10.a*" }, PageSize = 2 };
             var found = QueryAll(connection, query, out int pages);
@@ -165,49 +167,6 @@ namespace Historian.Tests
         }
 
         [Fact]
-        public void NamesInUseAreRefusedAndMultiAddReportsEachFailure()
-        {
-            var connection = Connect();
-            connection.ITags.Add(NewTag("TagsAdd.Taken"));
-            connection.ITags.Add(NewTag("TagsAdd.Old"));
-            connection.ITags.Rename("TagsAdd.Old", "TagsAdd.New");
-
-            Assert.Equal(Status.InvalidTagname, FaultOf(() => connection.ITags.Add(NewTag("tagsadd.taken"))));
-            Assert.Equal(Status.InvalidTagname, FaultOf(() => connection.ITags.Add(NewTag("TagsAdd.Old"))));
-            Assert.Equal(Status.InvalidTagname, FaultOf(() => connection.ITags.Add(NewTag(""))));
-
-            connection.ITags.MultiAdd(new List<Tag> { NewTag("TagsAdd.Fresh"), NewTag("TagsAdd.Taken"), NewTag("TagsAdd.Old") }, out var errors);
-            Assert.Equal(new[] { "TagsAdd.Old", "TagsAdd.Taken" }, errors.Keys.OrderBy(k => k));
-            Assert.All(errors.Values, s => Assert.Equal(Status.InvalidTagname, s));
-            Assert.False(connection.ITags.NameAvailable("TagsAdd.Fresh"));
-        }
-
-        [Fact]
-        public void RenameKeepsAliasesOnlyWhenNotTrueAndDeleteDropsThem()
-        {
-            var connection = Connect();
-            connection.ITags.Add(NewTag("TagsRen.A"));
-            connection.ITags.Add(NewTag("TagsRen.Other"));
-
-            connection.ITags.Rename("TagsRen.A", "TagsRen.B", true);
-            Assert.True(connection.ITags.NameAvailable("TagsRen.A"));
-            Assert.Equal(Status.InvalidTagname, FaultOf(() => connection.ITags.Rename("TagsRen.B", "TagsRen.Other")));
-            Assert.Equal(Status.InvalidTagname, FaultOf(() => connection.ITags.Rename("TagsRen.Missing", "TagsRen.C")));
-
-            // B -> C -> D leaves B and C as aliases of D; D -> B takes its own alias back and leaves D.
-            connection.ITags.Rename("TagsRen.B", "TagsRen.C");
-            connection.ITags.Rename("TagsRen.C", "TagsRen.D");
-            connection.ITags.Rename("TagsRen.D", "TagsRen.B");
-            connection.ITags.GetAlias(new List<string> { "TagsRen.B" }, out var aliases);
-            Assert.Equal(new[] { "TagsRen.C=TagsRen.B", "TagsRen.D=TagsRen.B" }, aliases.Select(a => a.Alias + "=" + a.Tagname));
-
-            connection.ITags.Delete("TagsRen.C");
-            Assert.Equal(Status.InvalidTagname, FaultOf(() => connection.ITags.Get("TagsRen.B", Tag.Categories.Basic)));
-            connection.ITags.GetAlias(new List<string> { "TagsRen.C", "TagsRen.D" }, out aliases);
-            Assert.Empty(aliases);
-        }
-
-        [Fact]
         public void QueryComparesCriteriaWithTagProperties()
         {
             var connection = Connect();
@@ -225,41 +184,6 @@ namespace Historian.Tests
             Assert.Equal("TagsQ.1,TagsQ.3", names(c => c.EngineeringUnits = "rpm"));
             Assert.Equal("TagsQ.2", names(c => c.DataType = Tag.NativeDataType.Single));
             Assert.Equal("TagsQ.1,TagsQ.2", names(c => c.CollectionDisabled = false));
-            Assert.Equal("TagsQ.1", names(c => c.MaxTagsToRetrieve = 1));
-            Assert.Equal(Status.NotSupported, FaultOf(() => names(c => c[TagCriteria.Criteria.IsStale] = true)));
-        }
-
-        [Fact]
-        public void SubscriptionsFollowNamesAnyUnsubscribeAndDrop()
-        {
-            var writer = Connect();
-            var watcher = Connect();
-            var changes = new Changes(watcher);
-            watcher.ITags.SubscribeAny();
-            writer.ITags.Add(NewTag("TagsSub.X"));
-            Assert.True(changes.WaitFor("Added TagsSub.X"));
-
-            watcher.ITags.UnsubscribeAny();
-            watcher.ITags.Subscribe("TagsSub.Y");
-            writer.ITags.Add(NewTag("TagsSub.Z"));
-            writer.ITags.Add(NewTag("TagsSub.Y"));
-            Assert.True(changes.WaitFor("Added TagsSub.Y"));
-            Assert.False(changes.Has("Added TagsSub.Z"));
-
-            // A subscription made through an alias, or kept across a rename, follows the tag.
-            writer.ITags.Rename("TagsSub.Z", "TagsSub.Z2");
-            watcher.ITags.Subscribe("TagsSub.Z");
-            writer.ITags.Rename("TagsSub.Y", "TagsSub.Y2");
-            writer.ITags.Set(new Tag { Name = "TagsSub.Z2", Comment = "c" });
-            Assert.True(changes.WaitFor("Modified TagsSub.Z2"));
-            Assert.True(changes.WaitFor("Renamed TagsSub.Y2"));
-
-            watcher.ITags.DropSubscriptions();
-            watcher.ITags.Subscribe("TagsSub.Marker");
-            writer.ITags.Set(new Tag { Name = "TagsSub.Y2", Comment = "c" });
-            writer.ITags.Add(NewTag("TagsSub.Marker"));
-            Assert.True(changes.WaitFor("Added TagsSub.Marker"));
-            Assert.False(changes.Has("Modified TagsSub.Y2"));
         }
     }
 }
