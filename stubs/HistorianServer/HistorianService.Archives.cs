@@ -201,7 +201,7 @@ namespace HistorianServer
                 {
                     TotalEvents = (uint)tags.Values.Where(t => InStore(t, store) && samples.ContainsKey(t.Name)).Sum(t => samples[t.Name].Count),
                     TotalMessages = (uint)messages.Count,
-                    FreeSpaceMB = (uint)(new DriveInfo(Path.GetPathRoot(Path.GetFullPath("."))).AvailableFreeSpace / (1024 * 1024))
+                    FreeSpaceMB = FreeSpaceMB()
                 };
             }
         }

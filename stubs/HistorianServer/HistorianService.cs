@@ -56,9 +56,10 @@ namespace HistorianServer
         /// <summary>The user a change is recorded under; the stand-in has no security.</summary>
         static string User => Environment.UserName;
 
-        static FaultException<HistorianFault> NotYet()
+        /// <summary>Free space of this machine's disk where the stand-in runs.</summary>
+        static uint FreeSpaceMB()
         {
-            return HistorianFault.Create(Status.NotSupported, "Not supported by the stand-in server");
+            return (uint)(new DriveInfo(Path.GetPathRoot(Path.GetFullPath("."))).AvailableFreeSpace / (1024 * 1024));
         }
 
         /// <summary>Matches a name against a mask of '*' and '?', ignoring case; no mask matches all.</summary>
@@ -164,7 +165,7 @@ namespace HistorianServer
                 {
                     TotalEvents = (uint)samples.Values.Sum(s => s.Count),
                     TotalMessages = (uint)messages.Count,
-                    FreeSpaceMB = (uint)(new DriveInfo(Path.GetPathRoot(Path.GetFullPath("."))).AvailableFreeSpace / (1024 * 1024))
+                    FreeSpaceMB = FreeSpaceMB()
                 };
         }
 
