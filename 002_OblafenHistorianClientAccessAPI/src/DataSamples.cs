@@ -824,7 +824,7 @@ namespace Oblafen.Historian.ClientAccess.API
                 }
             }
 
-            if (this.Comments == null)
+            if (count == 0)
             {
                 this.Comments = right.Comments;
             }
@@ -833,7 +833,7 @@ namespace Oblafen.Historian.ClientAccess.API
                 foreach (var key in right.Comments.Keys)
                 {
                     if (key >= 0)
-                        this.Comments[key + count] = right.Comments[key];
+                        this.AddComments(key + count, right.Comments[key]);
                 }
             }
         }

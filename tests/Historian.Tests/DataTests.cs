@@ -120,13 +120,16 @@ namespace Historian.Tests
             Assert.Equal(new[] { 5.0, 20 }, samples.Values);
             Assert.Equal(new[] { T0.AddHours(2), T0.AddHours(4) }, samples.Times);
 
-            // No End: the library asks until now. Pages of 4 give all 6 samples once each.
-            DataQueryParams paged = new RawByTimeQuery(T0, tag) { PageSize = 4 };
+            // No End: the library asks until now. Pages of 4 give all 6 samples once each, and a
+            // comment on the second page stays on its sample when the pages are joined.
+            connection.IData.Comment(tag, T0.AddHours(5), "operator", "late");
+            DataQueryParams paged = new RawByTimeQuery(T0, tag) { PageSize = 4, Fields = DataFields.All };
             Assert.True(connection.IData.Query(ref paged, out var first, out var errors));
             Assert.Equal(4, first.TotalSamples);
             Assert.False(connection.IData.Query(ref paged, out var second, out errors));
             first.AddRange(second);
             Assert.Equal(Enumerable.Range(0, 6).Select(h => T0.AddHours(h)), first[tag].Times());
+            Assert.Equal(5, Assert.Single(((DataSamples<double>)first[tag]).Comments).Key);
             connection.Disconnect();
         }
 
