@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Oblafen.Historian.ClientAccess.API;
+using Oblafen.Historian.ClientAccess.API.Internal;
 
 namespace HistorianServer
 {
@@ -45,8 +46,11 @@ namespace HistorianServer
                 message.Time = DateTime.UtcNow;
             lock (Lock)
                 messages.Add(message);
+            // A session subscribed to several of the message's topics gets it once. Callbacks are
+            // compared by reference: under Mono a callback proxy does not equal itself.
+            var sent = new List<IHistorianCallbacks>();
             foreach (var topic in Topics(message.Topic))
-                Notify("message", topic, c => c.OnMessageAdded(message));
+                Notify("message", topic, c => { if (!sent.Any(s => ReferenceEquals(s, c))) { sent.Add(c); c.OnMessageAdded(message); } });
         }
 
         public void MessageSubscribe(Message.MessageTopic messageTopic)

@@ -139,7 +139,8 @@ namespace Historian.Tests
             };
             watcher.IMessages.Subscribe(Topic.General | Topic.Performance);
             connection.IMessages.Add(NewMessage(0, Topic.Security, "ArchivesUser", "ArchivesM1"));
-            connection.IMessages.Add(NewMessage(1, Topic.General, "ArchivesUser", "ArchivesM2"));
+            // M2 is of both subscribed topics and still arrives once.
+            connection.IMessages.Add(NewMessage(1, Topic.General | Topic.Performance, "ArchivesUser", "ArchivesM2"));
             connection.IMessages.Add(NewMessage(2, Topic.General, "ArchivesUser", "ArchivesM3"));
 
             var query = new MessageQueryParams();
