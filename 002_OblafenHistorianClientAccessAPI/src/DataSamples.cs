@@ -100,14 +100,12 @@ namespace Oblafen.Historian.ClientAccess.API
         }
 
         /// <summary>
-        /// Each of these setters rewrites the low five status bits, so they interact and their
-        /// order decides the final status.
+        /// Sets only the status bits: 0 percent is Bad, up to 50 percent Uncertain, and above that
+        /// Good.
         /// </summary>
         void IDataQuality.Set(float percent)
         {
-            this.IsGood = percent == 100.0f;
-            this.IsUncertain = percent <= 50.0f;
-            this.IsBad = percent == 0.0f;
+            this.Status = percent == 0.0f ? StatusType.Bad : percent <= 50.0f ? StatusType.Uncertain : StatusType.Good;
         }
 
         public static readonly DataQuality Good = new DataQuality() { IsGood = true };
@@ -810,12 +808,15 @@ namespace Oblafen.Historian.ClientAccess.API
             this.Values = this.Values == null ? right.Values : this.Values.Concat(right.Values).ToArray();
             this.Times = this.Times != null ? this.Times.Concat(right.Times).ToArray() : this.Times = right.Times;
 
-            if (this.Qualities == null)
+            if (this.Qualities == null && count == 0)
             {
                 this.Qualities = right.Qualities;
             }
             else if (right.Qualities != null)
             {
+                // Samples here without a map of their own take the right-hand implicit quality.
+                if (this.Qualities == null)
+                    this.Qualities = right.Qualities.Where(q => q.Key < 0).ToDictionary(q => q.Key, q => q.Value);
                 foreach (var key in right.Qualities.Keys)
                 {
                     // Key -1 is skipped so this series keeps its own implicit quality.

@@ -245,6 +245,8 @@ namespace Historian.Tests
             Assert.Equal(50f, ((IDataQuality)quality).PercentGood());
             quality.IsBad = false;
             Assert.True(quality.IsGood);
+            ((IDataQuality)quality).Set(50f);
+            Assert.True(quality.IsUncertain);
             Assert.Equal(new DataQuality(3), DataQuality.Good);
             Assert.Same(DataQuality.Bad, DataQuality.FromRaw(0));
             // A bad calculated percentage reads as uncertain too.

@@ -36,6 +36,10 @@ namespace Historian.Tests
             Assert.Same(DataQuality.Good, left.GetQuality(0));
             Assert.Same(DataQuality.Bad, left.GetQuality(1));
             Assert.Same(DataQuality.Uncertain, left.GetQuality(2));
+
+            // A series with samples but no qualities shifts the right-hand ones too.
+            set.AddRange(new DataSet { { "Tag2", right } });
+            Assert.Same(DataQuality.Uncertain, other.GetQuality(1));
         }
 
         [Fact]
