@@ -21,6 +21,7 @@ namespace Oblafen.Historian.ClientAccess.API
     [KnownType(typeof(Tag.TimeStampDeterminedByType))]
     [KnownType(typeof(Tag.TimeResolutionType))]
     [KnownType(typeof(Tag.ConditionCollectionComparisonType))]
+    [KnownType(typeof(Tag.DataDensityType))]
     [KnownType(typeof(Collector.Types))]
     [Serializable]
     public class TagCriteria : Dictionary<TagCriteria.Criteria, Object>

@@ -184,6 +184,7 @@ namespace Historian.Tests
             Assert.Equal("TagsQ.1,TagsQ.3", names(c => c.EngineeringUnits = "rpm"));
             Assert.Equal("TagsQ.2", names(c => c.DataType = Tag.NativeDataType.Single));
             Assert.Equal("TagsQ.1,TagsQ.2", names(c => c.CollectionDisabled = false));
+            Assert.Equal("TagsQ.1,TagsQ.2,TagsQ.3", names(c => c.DataDensity = Tag.DataDensityType.DataDensityUndefined));
         }
     }
 }
