@@ -229,18 +229,20 @@ namespace Oblafen.Historian.ClientAccess.API
             }
 
             // Message logging needs both a trace level other than Off and the "MessageLogging" app
-            // setting equal to "On". The comparison is case-sensitive.
+            // setting equal to "On". The comparison is case-sensitive. The factory is kept between
+            // Connect calls, so the behavior is added to it once.
             if (!Oblafen.Historian.ClientAccess.API.Tracer.TraceOff &&
-                "On" == System.Configuration.ConfigurationManager.AppSettings["MessageLogging"])
+                "On" == System.Configuration.ConfigurationManager.AppSettings["MessageLogging"] &&
+                !this.factory.Endpoint.Behaviors.Contains(typeof(Internal.MessageLoggingBehavior)))
             {
                 Oblafen.Historian.ClientAccess.API.Tracer.WriteLine("WCF message logging enabled");
                 this.factory.Endpoint.Behaviors.Add(new Internal.MessageLoggingBehavior());
             }
 
             // A new channel is created on every Connect, and it replaces the previous tcpProxy.
-            // The factory is built only on the first call, so binding, endpoint and credential
-            // settings are read once per ServerConnection, and later changes to properties or app
-            // settings have no effect.
+            // The factory is built only on the first call after construction or Disconnect, so
+            // binding, endpoint and credential settings are read then, and later changes to
+            // properties or app settings have no effect until the next Disconnect.
             tcpProxy = factory.CreateChannel();
 
             // The handlers are attached before the first remote call because CreateChannel does
@@ -303,7 +305,10 @@ namespace Oblafen.Historian.ClientAccess.API
                 Proxy.Disconnect();
                 // The terminating operation closes the channel on .NET; Mono leaves it open, and
                 // the server has already ended the session, so it is closed here without a handshake.
+                // On Mono that also disposes the factory's channel factory, so the next Connect
+                // builds a new factory.
                 ((ICommunicationObject)Proxy).Abort();
+                factory = null;
             }
 
             if (Tracer.TraceVerbose)
@@ -1022,8 +1027,9 @@ namespace Oblafen.Historian.ClientAccess.API
         /// </summary>
         public void Dispose()
         {
-            // Disposing goes through Disconnect, so it has the same precondition on Proxy.
-            Disconnect();
+            // Without a channel there is nothing to disconnect, and Proxy would throw.
+            if (null != tcpProxy)
+                Disconnect();
         }
         #endregion // IDisposable
 

@@ -38,6 +38,8 @@ namespace Historian.Tests
         public void ServerConnectionConnectsExchangesVersionsAndDisconnects()
         {
             var connection = new ServerConnection(new ConnectionProperties { ServerHostName = "localhost" });
+            // Disposing a connection that never connected does nothing.
+            new ServerConnection(new ConnectionProperties()).Dispose();
             bool opened = false, closed = false;
             connection.Opened += (s, e) => opened = true;
             connection.Closed += (s, e) => closed = true;
@@ -62,7 +64,12 @@ namespace Historian.Tests
             Tracer.Level = TraceLevel.Verbose;
             try
             {
-                server.Connect().Disconnect();
+                // The same connection connects again, before and after it disconnects.
+                var connection = server.Connect();
+                connection.Connect();
+                connection.Disconnect();
+                connection.Connect();
+                connection.Disconnect();
             }
             finally
             {
