@@ -12,8 +12,8 @@ namespace Oblafen.Historian.ClientAccess.API
     public static class ClientMessageContext
     {
         /// <summary>
-        /// This static map is shared by all threads and is not locked. Entries are never removed,
-        /// so it grows by one entry per session.
+        /// This static map is shared by all threads, so every access locks it. Entries are never
+        /// removed, so it grows by one entry per session.
         /// </summary>
         private static readonly Dictionary<string, System.Version> _serverVersions = new Dictionary<string, System.Version>();
 
@@ -23,7 +23,8 @@ namespace Oblafen.Historian.ClientAccess.API
             {
                 // Setting a version again for the same session overwrites the old one. A null or
                 // empty session is ignored.
-                _serverVersions[session] = version;
+                lock (_serverVersions)
+                    _serverVersions[session] = version;
             }
         }
 
@@ -32,7 +33,8 @@ namespace Oblafen.Historian.ClientAccess.API
             System.Version version = null;
             if (!string.IsNullOrEmpty(session))
             {
-                _serverVersions.TryGetValue(session, out version);
+                lock (_serverVersions)
+                    _serverVersions.TryGetValue(session, out version);
             }
 
             // Returns null for an unknown session, or a null or empty one, so callers must handle
