@@ -148,7 +148,7 @@ namespace Oblafen.Historian.ClientAccess.API
 
             // Trim and ToUpper run before the split, so map lookups match codes in any letter
             // case, for example "interp#onlygood" behaves like "INTERP#ONLYGOOD". A null string
-            // throws here, and an empty string throws at the first-character check below.
+            // throws here, and an empty string reads as an unknown mode code.
             criteriaString = criteriaString.Trim();
             criteriaString = criteriaString.ToUpper();
 
@@ -166,7 +166,7 @@ namespace Oblafen.Historian.ClientAccess.API
                 // Only the first option is read as a mode, and only when the string does not start
                 // with '#'. "#ONLYGOOD" leaves SamplingMode and CalculationMode as they were and
                 // applies just the modifier.
-                if ((criteriaString[0] != '#') && (count == 1))
+                if ((criteriaString.Length == 0 || criteriaString[0] != '#') && (count == 1))
                 {
                     // Sampling codes are checked before calculation codes. "UNDEF" appears in both
                     // maps, so it always resolves to SamplingModeType.Undefined and never reaches

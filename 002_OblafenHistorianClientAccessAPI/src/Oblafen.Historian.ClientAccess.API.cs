@@ -763,8 +763,8 @@ namespace Oblafen.Historian.ClientAccess.API
 
         /// <summary>
         /// Writes a header line for the MultiField held in Type, then one line per field. When
-        /// DataType is anything other than MultiField, the header shows an empty placeholder
-        /// instead: null strings, zero fields, and LastModified at DateTime.MinValue.
+        /// DataType is anything other than MultiField, or Type is null, the header shows an empty
+        /// placeholder instead: null strings, zero fields, and LastModified at DateTime.MinValue.
         /// </summary>
         public override string ToString()
         {
@@ -775,9 +775,8 @@ namespace Oblafen.Historian.ClientAccess.API
             MultiField field = new MultiField();
 
             // When DataType is MultiField, Type must hold a MultiField. Any other object makes the
-            // cast throw InvalidCastException, and a null Type makes the next line throw
-            // NullReferenceException.
-            if (DataType == Tag.NativeDataType.MultiField)
+            // cast throw InvalidCastException; a null Type keeps the placeholder.
+            if (DataType == Tag.NativeDataType.MultiField && Type != null)
             {
                 field = (MultiField)Type;
             }
