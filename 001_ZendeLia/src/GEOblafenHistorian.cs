@@ -120,7 +120,8 @@ namespace ZendeLia
                 loggedInUsername = ConnProps.Username;
             }
 
-            //Open a connection to the Historian server
+            //Open a connection to the Historian server, closing any connection opened before
+            Disconnect();
             _serverConn = new ServerConnection(ConnProps);
 
             // Only security failures are caught and logged here; any other exception from Connect
@@ -583,7 +584,7 @@ namespace ZendeLia
 
         public string GetServerVersionString()
         {
-            var configInfo = _serverConn.IServer.GetConfiguration();
+            var configInfo = IsConnected() ? _serverConn.IServer.GetConfiguration() : null;
 
             if (configInfo != null)
             {
