@@ -13,7 +13,7 @@ namespace Oblafen.Historian.ClientAccess.API
         /// added in lower case would never match.
         /// </summary>
         private Dictionary<string, int> SamplingModeMap;
-        private Dictionary<string, int> CalcualtionModeMap;
+        private Dictionary<string, int> CalculationModeMap;
         private Dictionary<string, int> QuerymodifierModeMap;
         /// <summary>
         /// Enum to hold the query modifiers, the numbers are important and will
@@ -65,31 +65,31 @@ namespace Oblafen.Historian.ClientAccess.API
             SamplingModeMap.Add("TREND2", (int)DataCriteria.SamplingModeType.Trend2);
             SamplingModeMap.Add("TRENDTORAW2", (int)DataCriteria.SamplingModeType.TrendToRaw2);
 
-            CalcualtionModeMap = new Dictionary<string, int>();
+            CalculationModeMap = new Dictionary<string, int>();
 
-            CalcualtionModeMap.Add("UNDEF", (int)DataCriteria.CalculationModeType.Undefined);
-            CalcualtionModeMap.Add("AVG", (int)DataCriteria.CalculationModeType.Average);
-            CalcualtionModeMap.Add("STDEV", (int)DataCriteria.CalculationModeType.StandardDeviation);
-            CalcualtionModeMap.Add("TOT", (int)DataCriteria.CalculationModeType.Total);
-            CalcualtionModeMap.Add("MIN", (int)DataCriteria.CalculationModeType.Minimum);
-            CalcualtionModeMap.Add("MAX", (int)DataCriteria.CalculationModeType.Maximum);
-            CalcualtionModeMap.Add("COUNT", (int)DataCriteria.CalculationModeType.Count);
-            CalcualtionModeMap.Add("RAWAVG", (int)DataCriteria.CalculationModeType.RawAverage);
-            CalcualtionModeMap.Add("RAWSTDEV", (int)DataCriteria.CalculationModeType.RawStandardDeviation);
-            CalcualtionModeMap.Add("RAWTOT", (int)DataCriteria.CalculationModeType.RawTotal);
-            CalcualtionModeMap.Add("MINTIME", (int)DataCriteria.CalculationModeType.MinimumTime);
-            CalcualtionModeMap.Add("MAXTIME", (int)DataCriteria.CalculationModeType.MaximumTime);
-            CalcualtionModeMap.Add("TIMEGOOD", (int)DataCriteria.CalculationModeType.TimeGood);
-            CalcualtionModeMap.Add("STATECNT", (int)DataCriteria.CalculationModeType.StateCount);
-            CalcualtionModeMap.Add("STATETIME", (int)DataCriteria.CalculationModeType.StateTime);
-            CalcualtionModeMap.Add("OPCQAND", (int)DataCriteria.CalculationModeType.OPCAnd);
-            CalcualtionModeMap.Add("OPCQOR", (int)DataCriteria.CalculationModeType.OPCOr);
+            CalculationModeMap.Add("UNDEF", (int)DataCriteria.CalculationModeType.Undefined);
+            CalculationModeMap.Add("AVG", (int)DataCriteria.CalculationModeType.Average);
+            CalculationModeMap.Add("STDEV", (int)DataCriteria.CalculationModeType.StandardDeviation);
+            CalculationModeMap.Add("TOT", (int)DataCriteria.CalculationModeType.Total);
+            CalculationModeMap.Add("MIN", (int)DataCriteria.CalculationModeType.Minimum);
+            CalculationModeMap.Add("MAX", (int)DataCriteria.CalculationModeType.Maximum);
+            CalculationModeMap.Add("COUNT", (int)DataCriteria.CalculationModeType.Count);
+            CalculationModeMap.Add("RAWAVG", (int)DataCriteria.CalculationModeType.RawAverage);
+            CalculationModeMap.Add("RAWSTDEV", (int)DataCriteria.CalculationModeType.RawStandardDeviation);
+            CalculationModeMap.Add("RAWTOT", (int)DataCriteria.CalculationModeType.RawTotal);
+            CalculationModeMap.Add("MINTIME", (int)DataCriteria.CalculationModeType.MinimumTime);
+            CalculationModeMap.Add("MAXTIME", (int)DataCriteria.CalculationModeType.MaximumTime);
+            CalculationModeMap.Add("TIMEGOOD", (int)DataCriteria.CalculationModeType.TimeGood);
+            CalculationModeMap.Add("STATECNT", (int)DataCriteria.CalculationModeType.StateCount);
+            CalculationModeMap.Add("STATETIME", (int)DataCriteria.CalculationModeType.StateTime);
+            CalculationModeMap.Add("OPCQAND", (int)DataCriteria.CalculationModeType.OPCAnd);
+            CalculationModeMap.Add("OPCQOR", (int)DataCriteria.CalculationModeType.OPCOr);
 
-            CalcualtionModeMap.Add("FIRSTRAWVALUE", (int)DataCriteria.CalculationModeType.FirstRawValue); 
-            CalcualtionModeMap.Add("FIRSTRAWTIME", (int)DataCriteria.CalculationModeType.FirstRawTime);
-            CalcualtionModeMap.Add("LASTRAWVALUE", (int)DataCriteria.CalculationModeType.LastRawValue);
-            CalcualtionModeMap.Add("LASTRAWTIME", (int)DataCriteria.CalculationModeType.LastRawTime);
-            CalcualtionModeMap.Add("TAGSTATS", (int)DataCriteria.CalculationModeType.TagStats);
+            CalculationModeMap.Add("FIRSTRAWVALUE", (int)DataCriteria.CalculationModeType.FirstRawValue); 
+            CalculationModeMap.Add("FIRSTRAWTIME", (int)DataCriteria.CalculationModeType.FirstRawTime);
+            CalculationModeMap.Add("LASTRAWVALUE", (int)DataCriteria.CalculationModeType.LastRawValue);
+            CalculationModeMap.Add("LASTRAWTIME", (int)DataCriteria.CalculationModeType.LastRawTime);
+            CalculationModeMap.Add("TAGSTATS", (int)DataCriteria.CalculationModeType.TagStats);
 
             // Every modifier code added below is keyed to a bit position. The comments list each
             // bit as a power of two, such as 2^5 = 32 for INCLUDEBAD.
@@ -175,13 +175,13 @@ namespace Oblafen.Historian.ClientAccess.API
                     {
                         criteria.SamplingMode = (DataCriteria.SamplingModeType)SamplingModeMap[option];
                     }
-                    else if (CalcualtionModeMap.ContainsKey(option))
+                    else if (CalculationModeMap.ContainsKey(option))
                     {
                         // Any calculation code forces SamplingMode to Calculated, because the
                         // calculation type is only honoured in that mode. "AVG" sets Calculated
                         // with Average.
                         criteria.SamplingMode = DataCriteria.SamplingModeType.Calculated;
-                        criteria.CalculationMode = (DataCriteria.CalculationModeType)CalcualtionModeMap[option];
+                        criteria.CalculationMode = (DataCriteria.CalculationModeType)CalculationModeMap[option];
                     }
                     else
                     {

@@ -91,7 +91,7 @@ namespace Oblafen.Historian.ClientAccess.API
         void Browse(string collectorname, string position, string descriptionmask, string addressmask, bool recursive);
 
         /// <summary>Requests that the specified collector browse the data source recursively and send back information about the server's address space and the data source tree hierarchy</summary>
-        void HierarchicalBrowse(string collectorname, string position, string nodeFiler);
+        void HierarchicalBrowse(string collectorname, string position, string nodeFilter);
 
         /// <summary>Sends a request to the server to subscribe to notifications of changes to a collector.</summary>
         void Subscribe(string collectorname);

@@ -40,8 +40,8 @@ namespace Oblafen.Historian.ClientAccess.API
 
         /// <summary>Method to obtain all the EnumeratedSets specified by a name mask </summary>
         /// <param name="enumeratedSetMask">Indicates the mask used for retrieving enumerated sets. Empty string indicates all.</param>
-        /// <param name="eumeratedSets">Objects containing the info for the EnumeratedSets</param> 
-        void Query(string enumeratedSetMask, out List<EnumeratedSet> eumeratedSets);
+        /// <param name="enumeratedSets">Objects containing the info for the EnumeratedSets</param> 
+        void Query(string enumeratedSetMask, out List<EnumeratedSet> enumeratedSets);
 
         /// <summary>Deletes the corresponding EnumeratedSet defined in the Historian database </summary>
         /// <param name="enumeratedSetName">Indicates the unique name for the enumerated set selected for deletion.</param>

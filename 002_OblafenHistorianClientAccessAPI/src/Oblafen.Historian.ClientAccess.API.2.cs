@@ -1245,12 +1245,12 @@ namespace Oblafen.Historian.ClientAccess.API
 
         public IQueryModifiers IQueryModifiers { get { return this; } }
 
-        void IQueryModifiers.Query(out List<QueryModifier> queryModifiers1)
+        void IQueryModifiers.Query(out List<QueryModifier> queryModifiers)
         {
             if (Tracer.TraceVerbose)
                 Tracer.WriteLine(String.Format("Attempting IQueryModifiers.GetImplementedQueryModifiersDescription()"));
 
-            Proxy.QueryModifiersQuery(out queryModifiers1);
+            Proxy.QueryModifiersQuery(out queryModifiers);
 
             if (null == this.queryModifiers)
                 this.queryModifiers = new List<QueryModifier>();
@@ -1260,7 +1260,7 @@ namespace Oblafen.Historian.ClientAccess.API
             this.queryModifiers.Clear();
             // A null result from the server makes this loop throw NullReferenceException after the
             // cache has already been cleared.
-            foreach (QueryModifier qm in queryModifiers1)
+            foreach (QueryModifier qm in queryModifiers)
             {
                 this.queryModifiers.Add(qm);
             }

@@ -772,26 +772,26 @@ namespace Oblafen.Historian.ClientAccess.API
 
             // The placeholder keeps the format call from seeing a null field when DataType is not
             // MultiField. It is replaced only in the MultiField case.
-            MultiField field = new MultiField();
+            MultiField multiField = new MultiField();
 
             // When DataType is MultiField, Type must hold a MultiField. Any other object makes the
             // cast throw InvalidCastException; a null Type keeps the placeholder.
             if (DataType == Tag.NativeDataType.MultiField && Type != null)
             {
-                field = (MultiField)Type;
+                multiField = (MultiField)Type;
             }
             
             // LastModified goes through ToLocalTime. A value with DateTimeKind.Unspecified, which
             // includes a default value, is treated as UTC and shifted by the local offset.
-            result.AppendFormat("Name= {0}, Description= {1},  Number of Fields= {2}, AdministratorSecurityGroup= {3}, LastModified= {4}, LastModifiedUser= {5} \n", field.Name, field.Description, field.NumberOfFields, field.AdministratorSecurityGroup, field.LastModified.ToLocalTime(), field.LastModifiedUser);
+            result.AppendFormat("Name= {0}, Description= {1},  Number of Fields= {2}, AdministratorSecurityGroup= {3}, LastModified= {4}, LastModifiedUser= {5} \n", multiField.Name, multiField.Description, multiField.NumberOfFields, multiField.AdministratorSecurityGroup, multiField.LastModified.ToLocalTime(), multiField.LastModifiedUser);
 
             // The loop is gated on the NumberOfFields counter, not on Fields.Count. If the counter
             // is 0, entries in Fields are not printed at all.
-            if (field.NumberOfFields > 0)
+            if (multiField.NumberOfFields > 0)
             {
-                foreach (Field property in field.Fields)
+                foreach (Field field in multiField.Fields)
                 {
-                    result.AppendFormat("FieldName= {0}, Description= {1}, DataType = {2}.\n", property.Name, property.Description, property.FieldValueDataType);
+                    result.AppendFormat("FieldName= {0}, Description= {1}, DataType = {2}.\n", field.Name, field.Description, field.FieldValueDataType);
                 }
             }
 
