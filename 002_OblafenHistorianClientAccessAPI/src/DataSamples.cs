@@ -87,11 +87,11 @@ namespace Oblafen.Historian.ClientAccess.API
         float IDataQuality.PercentGood()
         {
             if (this.IsGood)
-                return 100.0f;
+                return CalculatedQuality.GoodPercent;
             else if (this.IsBad)
-                return 0.0f;
+                return CalculatedQuality.BadPercent;
 
-            return 50.0f;
+            return CalculatedQuality.UncertainPercent;
         }
 
         void IDataQuality.Set(UInt32 raw)
@@ -105,7 +105,7 @@ namespace Oblafen.Historian.ClientAccess.API
         /// </summary>
         void IDataQuality.Set(float percent)
         {
-            this.Status = percent == 0.0f ? StatusType.Bad : percent <= 50.0f ? StatusType.Uncertain : StatusType.Good;
+            this.Status = percent == CalculatedQuality.BadPercent ? StatusType.Bad : percent <= CalculatedQuality.UncertainPercent ? StatusType.Uncertain : StatusType.Good;
         }
 
         public static readonly DataQuality Good = new DataQuality() { IsGood = true };
@@ -229,7 +229,7 @@ namespace Oblafen.Historian.ClientAccess.API
 
             set
             {
-                this.Raw = (this.Raw & 0xFFFFFF7F) | (uint)(value ? 0x80 : 0);
+                this.Raw = (this.Raw & 0xFFFFFF7F) | (value ? UserStatusValidMask : 0);
             }
         }
 
@@ -806,7 +806,7 @@ namespace Oblafen.Historian.ClientAccess.API
             var count = this.Count();
 
             this.Values = this.Values == null ? right.Values : this.Values.Concat(right.Values).ToArray();
-            this.Times = this.Times != null ? this.Times.Concat(right.Times).ToArray() : this.Times = right.Times;
+            this.Times = this.Times != null ? this.Times.Concat(right.Times).ToArray() : right.Times;
 
             if (this.Qualities == null && count == 0)
             {
@@ -987,9 +987,7 @@ namespace Oblafen.Historian.ClientAccess.API
 
             sb.AppendFormat("NumValues= {0}\n", this.NumValues);
 
-            var arrvalue = this.Values;
-
-            foreach (var elevalue in arrvalue)
+            foreach (var elevalue in this.Values)
             {
                 sb.AppendFormat("Value = {0}, ValueIsNull = {1} \n", elevalue.Value, elevalue.ValueIsNull);
             }
@@ -1109,9 +1107,7 @@ namespace Oblafen.Historian.ClientAccess.API
 
             sb.AppendFormat("NumFields= {0}\n", this.NumFields);
 
-            var multiFieldValue = this.Values;
-
-            foreach (var fieldValue in multiFieldValue)
+            foreach (var fieldValue in this.Values)
             {
                 sb.AppendFormat("FieldName= {0}, FieldValue = {1}, .\n",
                     fieldValue.Name, fieldValue.Value);
@@ -1172,14 +1168,14 @@ namespace Oblafen.Historian.ClientAccess.API
         {
             get
             {
-                int tc = 0;
+                int total = 0;
 
                 foreach (IDataSamples samp in this.Values)
                 {
-                    tc += samp.Count();
+                    total += samp.Count();
                 }
 
-                return tc;
+                return total;
             }
         }
 
@@ -1384,9 +1380,7 @@ namespace Oblafen.Historian.ClientAccess.API
                 "LastModifiedUser= {4}, Number of States= {5}\n", this.Name, this.AdministratorSecurityGroup,
                 this.Description, this.LastModifiedTime.ToLocalTime(), this.LastModifiedUser, this.NumberOfStates);
 
-            var enumState = this.EnumeratedState;
-
-            foreach (var state in enumState)
+            foreach (var state in this.EnumeratedState)
             {
                 if (state.StatesNames.Count() > 0)
                 {
