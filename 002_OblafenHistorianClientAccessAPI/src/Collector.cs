@@ -334,7 +334,7 @@ namespace Oblafen.Historian.ClientAccess.API
 
         /// <summary>
         /// Gets or sets the general purpose field used in Custom Collectors to store information 
-        /// specific to the Collector developer?s implementation.
+        /// specific to the Collector developer's implementation.
         /// </summary>	
         public string General1
         {
@@ -352,7 +352,7 @@ namespace Oblafen.Historian.ClientAccess.API
 
         /// <summary>
         /// Gets or sets the general purpose field used in Custom Collectors to store information 
-        /// specific to the Collector developer?s implementation.
+        /// specific to the Collector developer's implementation.
         /// </summary>	
         public string General2
         {
@@ -370,7 +370,7 @@ namespace Oblafen.Historian.ClientAccess.API
 
         /// <summary>
         /// Gets or sets the general purpose field used in Custom Collectors to store information 
-        /// specific to the Collector developer?s implementation.
+        /// specific to the Collector developer's implementation.
         /// </summary>	
         public string General3
         {
@@ -388,7 +388,7 @@ namespace Oblafen.Historian.ClientAccess.API
 
         /// <summary>
         /// Gets or sets the general purpose field used in Custom Collectors to store information 
-        /// specific to the Collector developer?s implementation.
+        /// specific to the Collector developer's implementation.
         /// </summary>	
         public string General4
         {
@@ -406,7 +406,7 @@ namespace Oblafen.Historian.ClientAccess.API
 
         /// <summary>
         /// Gets or sets the general purpose field used in Custom Collectors to store information 
-        /// specific to the Collector developer?s implementation
+        /// specific to the Collector developer's implementation
         /// </summary>	
         public string General5
         {
@@ -643,7 +643,7 @@ namespace Oblafen.Historian.ClientAccess.API
 
         /// <summary>
         /// Gets or sets the timeout (in milliseconds) that the Collector
-        /// should wait on reception of a Tag?s collected value before writing the previously collected value to the History Server
+        /// should wait on reception of a Tag's collected value before writing the previously collected value to the History Server
         /// if compression is turned ON for the Tag and there has not been a value change that exceeds the compression deadband.
         /// </summary>	
         public uint DefaultCompressionTimeout

@@ -97,14 +97,14 @@ namespace Oblafen.Historian.ClientAccess.API
             // in another encoding would show as garbled text.
             Encoding encoding = new UnicodeEncoding();
 
-            // The text is decoded only when the hint equals "String" exactly, using an
-            // ordinal-sensitive comparison. Any other hint, or missing data, prints the byte count
+            // The text is decoded only when the hint equals "String" exactly, using the current
+            // culture's comparison. Any other hint, or missing data, prints the byte count
             // instead.
             if (DatatypeHint != null && Data != null && DatatypeHint.CompareTo(StringDataTypeHint) == 0)
                 comment = encoding.GetString(Data);
 
             // Time is converted to local time for display only. A Time with unspecified kind is
-            // treated as UTF-16 of UTC by ToLocalTime, shifting it by the machine's offset.
+            // treated as UTC by ToLocalTime, shifting it by the machine's offset.
             return String.Format("\"{0}\" by {1} @ {2}", comment, SuppliedUsername, Time.ToLocalTime());
         }
     }
