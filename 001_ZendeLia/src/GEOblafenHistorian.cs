@@ -479,20 +479,20 @@ namespace ZendeLia
 
                     // This is a single query with the default page size; no further pages are
                     // requested.
-                    bool result = _serverConn.ITags.Query(ref TagQuery, out var Tags);
+                    _serverConn.ITags.Query(ref TagQuery, out var Tags);
 
                     // Any count other than one throws, so one unmatched name aborts the whole call
                     // and returns nothing for the other names.
                     if (Tags.Count == 1)
                     {
-                        var d = new TagInfo
+                        var info = new TagInfo
                         {
                             Server = _server,
                             Name = Tags[0].Name,
                             Description = Tags[0].Description,
                             DataType = Tags[0].DataType.ToString()
                         };
-                        ret.Add(d);
+                        ret.Add(info);
                     }
                     else
                     {
@@ -517,7 +517,7 @@ namespace ZendeLia
                     IncludeInternal = false
                 };
 
-                bool result = _serverConn.ITags.Query(ref TagQuery, out var Tags);
+                _serverConn.ITags.Query(ref TagQuery, out var Tags);
 
                 if (Tags.Count == 1)
                 {
