@@ -183,7 +183,7 @@ namespace ZendeLia
 
                 return !result;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 //ignore exception - happens when disconnecting while a callback is occurring
             }
